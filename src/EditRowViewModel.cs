@@ -14,6 +14,7 @@ namespace DevExpress.XamarinForms.DataGrid {
         public DataGridView DataGridView { get; internal set; }
         public object Item { get { return DataSourceRow.DataObject; } }
         internal IDataSourceRow DataSourceRow { get; set; }
+        internal bool IsNewRow { get; set; }
         internal List<string> ChangedValues { get; set; }
         Dictionary<string, string> CellErrors { get; set; }
         public IDictionary<string, string> Errors { get; } = new Dictionary<string, string>();

@@ -9,6 +9,7 @@ namespace DevExpress.XamarinForms.DataGrid {
     public static class Initializer {
         public static void Init() {
             DevExpress.XamarinForms.Core.Initializer.Init();
+            Themes.ThemeLoader.Instance.LoadTheme();
         }
     }
 }

@@ -39,7 +39,7 @@ namespace DevExpress.XamarinForms.DataGrid {
             get { return (Color)GetValue(FontColorProperty); }
             set { SetValue(FontColorProperty, value); }
         }
-        [XtraSerializableProperty, TypeConverter(typeof(FontSizeConverter))]
+        [XtraSerializableProperty, Xamarin.Forms.TypeConverter(typeof(FontSizeConverter))]
         public double FontSize {
             get { return (double)GetValue(FontSizeProperty); }
             set { SetValue(FontSizeProperty, value); }

@@ -9,7 +9,7 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 	/// Wraps a grid data source and adds values for unbound columns by way of per-field functions.
 	/// Row and group notifications are re-raised with this wrapper as sender.
 	/// </summary>
-	public class UnboundColumnsDataSource : IGridDataSource {
+	public class UnboundColumnsDataSource : IGridDataSource, IGridColumnsProvider {
 		IGridDataSource dataSource;
 		readonly Dictionary<string, Func<IDataSourceRow, object>> unboundFields = new Dictionary<string, Func<IDataSourceRow, object>>();
 		readonly Dictionary<string, Action<IDataSourceRow, object>> unboundFieldsSetters = new Dictionary<string, Action<IDataSourceRow, object>>();
@@ -38,12 +38,12 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 		public IGridDataSource DataSource {
 			get { return dataSource; }
 			set {
-				// Returning early on the same instance keeps handlers from being attached twice.
-				if (dataSource == value)
-					return;
 				// A null source becomes an empty one, so the forwarding members never meet null.
 				if (value == null)
 					value = new EmptyGridDataSource();
+				// Returning early on the same instance keeps handlers from being attached twice.
+				if (dataSource == value)
+					return;
 				// Detaching must come before the field is replaced, because it reads the old
 				// source. Attaching must come after.
 				UnsubscribeDataSourceEvents();
@@ -83,6 +83,9 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 				}
 			}
 			ResetValuesCache();
+		}
+		public IList<GridColumn> GenerateColumns() {
+			return (dataSource as IGridColumnsProvider)?.GenerateColumns();
 		}
 		public IDataSourceRow CreateNewRow() {
 			// New rows are always wrapped, even with no unbound columns; AddNewRow unwraps them
