@@ -292,10 +292,10 @@ namespace DevExpress.XamarinForms.DataGrid {
                 SelectedRowHandle = rowHandle;
             ExecuteCommand(RowTapCommand, GetRowItem(rowHandle));
         }
-        bool IGridDataProvider.OnCellTap(int rowHandle, string fieldName) {
+        EditRowViewModel IGridDataProvider.OnCellTap(int rowHandle, string fieldName) {
             GridColumn column = Columns[fieldName];
-            if(EditorShowMode == EditorShowMode.Never || column == null || column.ActualIsReadOnly) return false;
-            return GetEditRowViewModel(new CellIndex(rowHandle, fieldName), false) != null;
+            if(EditorShowMode == EditorShowMode.Never || column == null || column.ActualIsReadOnly) return null;
+            return GetEditRowViewModel(new CellIndex(rowHandle, fieldName), false);
         }
         void IGridDataProvider.OnGroupRowTap(int rowHandle) {
             IGroupInfo group = controller.GetGroup(rowHandle);

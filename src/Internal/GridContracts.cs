@@ -77,7 +77,11 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
         object GetCellValue(int rowHandle, string fieldName);
         TotalSummaryData GetTotalSummaryModel(int columnVisibleIndex);
         void OnRowTap(int rowHandle);
-        bool OnCellTap(int rowHandle, string fieldName);
+        /// <summary>
+        /// Opens the in-place edit of the cell, or gives null where the grid allows none; the
+        /// renderer writes through ICellDataProvider and ends it with ApplyEditorResults.
+        /// </summary>
+        EditRowViewModel OnCellTap(int rowHandle, string fieldName);
         void OnGroupRowTap(int rowHandle);
         void OnHeaderTap(int columnVisibleIndex);
         void OnPullToRefresh();
