@@ -39,6 +39,28 @@ namespace DataGrid.Tests {
         }
 
         [Fact]
+        public void ItemFactoryGivesTemplateAndComboBoxItemsTheirSources() {
+            var orders = TestApp.Orders();
+            var grid = TestApp.CreateGrid(orders, g => {
+                g.Columns.Add(new TemplateColumn() { FieldName = "Product", EditFormCaption = "Name", EditTemplate = new DataTemplate(() => {
+                    var entry = new Entry();
+                    entry.SetBinding(Entry.TextProperty, "Value");
+                    return entry;
+                }) });
+                g.Columns.Add(new ComboBoxColumn() { FieldName = "Id" });
+            });
+            EditFormPage page = Push(grid, orders[0]);
+            var custom = (DataFormCustomItem)Item(page, "Product");
+            Assert.Equal("Name", custom.LabelText);
+            Assert.Equal(new object[] { 1, 2, 3 }, ((DataFormComboBoxItem)Item(page, "Id")).ItemsSource);
+            var entryView = (Entry)custom.EditorView;
+            Assert.Equal("Chai", entryView.Text);
+            entryView.Text = "Chai Tea";
+            Save(page);
+            Assert.Equal("Chai Tea", orders[0].Product);
+        }
+
+        [Fact]
         public void ValidateCellErrorKeepsThePageOpen() {
             var orders = TestApp.Orders();
             var grid = TestApp.CreateGrid(orders);

@@ -14,8 +14,11 @@ namespace DataGrid.Tests {
         [Fact]
         public void GroupsBoundListWithGroupRows() {
             var grid = TestApp.CreateGrid(TestApp.Orders());
+            int rebuilt = 0;
+            grid.Controller.GroupsCollectionChanged += (s, e) => rebuilt++;
             grid.Columns["Shipped"].IsGrouped = true;
             grid.Columns["Price"].SortOrder = ColumnSortOrder.Descending;
+            Assert.Equal(2, rebuilt);
             Assert.Equal(new[] { "Shipped: False", "Ikura", "Shipped: True", "Chai", "Konbu" }, TestApp.VisibleRows(grid, "Product"));
             IGridDataProvider provider = grid;
             Assert.True(provider.IsGroupRow(FirstGroupRow(grid)));
