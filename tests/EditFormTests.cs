@@ -98,6 +98,7 @@ namespace DataGrid.Tests {
             var grid = TestApp.CreateGrid(orders);
             EditFormPage page = Push(grid, orders[1], new DataTemplate(typeof(EditFormView)));
             var view = (EditFormView)page.Content;
+            Assert.Equal(new Thickness(18, 31, 18, 31), view.Padding);
             var layout = (StackLayout)view.Content;
             Entry price = layout.Children.Cast<StackLayout>().Select(item => item.Children[1]).OfType<Entry>().ElementAt(2);
             Assert.Equal("31", price.Text);

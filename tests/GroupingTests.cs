@@ -64,6 +64,19 @@ namespace DataGrid.Tests {
         }
 
         [Fact]
+        public void CollapsedGroupHidesItsNestedGroups() {
+            var grid = TestApp.CreateGrid(TestApp.Orders());
+            grid.Columns["Shipped"].IsGrouped = true;
+            grid.Columns["Date"].GroupInterval = ColumnGroupInterval.DateMonth;
+            grid.Columns["Date"].IsGrouped = true;
+            Assert.Equal(new[] { "Date: January 2026", "Shipped: True", "Chai", "Date: February 2026", "Shipped: False", "Ikura", "Shipped: True", "Konbu" },
+                TestApp.VisibleRows(grid, "Product"));
+            IGridDataProvider provider = grid;
+            provider.OnGroupRowTap(provider.GetRowHandle(0));
+            Assert.Equal(new[] { "Date: January 2026", "Date: February 2026", "Shipped: False", "Ikura", "Shipped: True", "Konbu" }, TestApp.VisibleRows(grid, "Product"));
+        }
+
+        [Fact]
         public void RefusedCollapseAndAllowGroupCollapseFalseKeepGroupsOpen() {
             var grid = TestApp.CreateGrid(TestApp.Orders());
             grid.Columns["Shipped"].IsGrouped = true;

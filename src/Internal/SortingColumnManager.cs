@@ -40,6 +40,9 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
         protected abstract void SortIndexChanged(GridColumn sender, int sortIndex);
         protected abstract void PrepareSorting(GridColumn addedColumn);
 
+        /// <summary>
+        /// Grouped columns nest in the order they stand in Columns.
+        /// </summary>
         public void GroupAndSortData() {
             if(Columns == null) return;
             IList<SortDescriptor<IDataSourceRow>> groups = Columns.Where(c => c.IsGrouped).Select(c => c.SortComparer).ToList();

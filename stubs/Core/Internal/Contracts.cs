@@ -40,11 +40,8 @@ namespace DevExpress.XamarinForms.Core.Internal {
         void PopulateColumnValues<T>(int[] rowHandles, string fieldName, T[] values, IFieldValueVisitor fieldValueVisitor);
     }
     public interface IGroupInfo {
-        int Level { get; }
         string FieldName { get; }
-        object Value { get; }
         string DisplayText { get; }
-        int RowCount { get; }
         bool IsExpanded { get; }
     }
     public interface IFieldValueVisitor {

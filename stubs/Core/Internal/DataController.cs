@@ -395,11 +395,8 @@ namespace DevExpress.XamarinForms.Core.Internal {
     class GroupInfo : IGroupInfo {
         public int Level { get; set; }
         public string FieldName { get; set; }
-        public object Value { get; set; }
         public string DisplayText { get; set; }
-        public int RowCount { get; set; }
         public bool IsExpanded { get; set; }
-        public int FirstRowHandle { get; set; }
         public string Key { get; set; }
     }
 
@@ -424,7 +421,6 @@ namespace DevExpress.XamarinForms.Core.Internal {
             Groups.Clear();
             layout.Clear();
             var descriptors = DataSource.GroupDescriptors;
-            var open = new GroupInfo[descriptors.Count];
             for(int rowHandle = 0; rowHandle < DataSource.Rows.Count; rowHandle++) {
                 object[] keys = DataSource.GroupKeys[rowHandle];
                 int level = 0;
@@ -432,16 +428,13 @@ namespace DevExpress.XamarinForms.Core.Internal {
                     level++;
                 for(; level < keys.Length; level++) {
                     string key = level + ":" + string.Join("\u001f", keys.Take(level + 1));
-                    open[level] = new GroupInfo {
-                        Level = level, FieldName = descriptors[level].FieldName, Value = keys[level], FirstRowHandle = rowHandle, Key = key,
+                    Groups.Add(new GroupInfo {
+                        Level = level, FieldName = descriptors[level].FieldName, Key = key,
                         IsExpanded = expandState.TryGetValue(key, out bool expanded) ? expanded : GroupsInitiallyExpanded,
                         DisplayText = GetDisplayText(descriptors[level], rowHandle)
-                    };
-                    Groups.Add(open[level]);
+                    });
                     layout.Add(-Groups.Count);
                 }
-                foreach(GroupInfo group in open)
-                    group.RowCount++;
                 layout.Add(rowHandle);
             }
             UpdateVisibleRows();
