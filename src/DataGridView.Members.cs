@@ -334,15 +334,25 @@ namespace DevExpress.XamarinForms.DataGrid {
 
         #region ICellDataProvider
         object ICellDataProvider.GetValue(string fieldName, int visibleIndex) {
-            if(inplaceEditViewModel != null)
-                return inplaceEditViewModel.Values[fieldName];
+            EditRowViewModel viewModel = GetInplaceEditViewModel(visibleIndex);
+            if(viewModel != null)
+                return viewModel.Values[fieldName];
             return GetCellValue(controller.GetRowHandleByVisibleIndex(visibleIndex), fieldName);
         }
         string ICellDataProvider.SetValue(string fieldName, int visibleIndex, object value) {
-            return inplaceEditViewModel?.SetValue(fieldName, value);
+            return GetInplaceEditViewModel(visibleIndex)?.SetValue(fieldName, value);
         }
         string ICellDataProvider.GetError(string fieldName, int visibleIndex) {
-            return inplaceEditViewModel?.GetError(fieldName);
+            return GetInplaceEditViewModel(visibleIndex)?.GetError(fieldName);
+        }
+        /// <summary>
+        /// The open in-place edit where it is the row at the visible index; other rows are read
+        /// from the rows themselves.
+        /// </summary>
+        EditRowViewModel GetInplaceEditViewModel(int visibleIndex) {
+            if(inplaceEditViewModel == null || inplaceEditViewModel.CellIndex.RowHandle != controller.GetRowHandleByVisibleIndex(visibleIndex))
+                return null;
+            return inplaceEditViewModel;
         }
         #endregion
 

@@ -156,11 +156,13 @@ namespace DevExpress.XamarinForms.DataGrid {
             foreach(var kvp in result.Errors) {
                 ViewModel.Errors[kvp.Key] = kvp.Value;
             }
-            if(result.Errors.Count > 0) {
+            // Values the row refuses become errors of the view model and keep the edit open.
+            if(result.Errors.Count == 0)
+                dataGridView.ApplyEditorResults(ViewModel);
+            if(result.Errors.Count > 0 || ViewModel.HasErrors()) {
                 editFormView?.UpdateValidation();
                 return false;
             }
-            dataGridView.ApplyEditorResults(ViewModel);
             return true;
         }
     }

@@ -83,7 +83,8 @@ namespace DevExpress.XamarinForms.DataGrid {
                 View editor;
                 if(column is CheckBoxColumn) {
                     var checkBox = new CheckBox() { IsChecked = value is bool isChecked && isChecked, IsEnabled = !column.ActualIsReadOnly };
-                    checkBox.SetBinding(CheckBox.ColorProperty, new Binding(nameof(CheckedCheckBoxColor), source: this));
+                    BindCheckBoxColor(checkBox);
+                    checkBox.CheckedChanged += (s, e) => BindCheckBoxColor(checkBox);
                     editor = checkBox;
                 } else {
                     var entry = new Entry() { Text = Convert.ToString(value), IsReadOnly = column.ActualIsReadOnly };
@@ -101,6 +102,9 @@ namespace DevExpress.XamarinForms.DataGrid {
                 errorLabels[column.FieldName] = error;
             }
             Content = layout;
+        }
+        void BindCheckBoxColor(CheckBox checkBox) {
+            checkBox.SetBinding(CheckBox.ColorProperty, new Binding(checkBox.IsChecked ? nameof(CheckedCheckBoxColor) : nameof(CheckBoxColor), source: this));
         }
         void BindFont(View view, BindableProperty fontSize, BindableProperty fontColor, BindableProperty fontFamily, bool isError) {
             view.SetBinding(fontSize, new Binding(isError ? nameof(ErrorFontSize) : nameof(FontSize), source: this));

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using DevExpress.Data;
 using DevExpress.XamarinForms.DataForm;
@@ -110,6 +111,53 @@ namespace DataGrid.Tests {
             price.Text = "35";
             Save(page);
             Assert.Equal(35m, orders[1].Price);
+            Assert.Equal(1, PageCount());
+        }
+
+        [Fact]
+        public void TemplateFormStaysOpenOnAValueTheRowRefuses() {
+            var orders = TestApp.Orders();
+            var grid = TestApp.CreateGrid(orders);
+            EditFormPage page = Push(grid, orders[0], new DataTemplate(typeof(EditFormView)));
+            var items = ((StackLayout)((EditFormView)page.Content).Content).Children.Cast<StackLayout>().ToList();
+            ((Entry)items[3].Children[1]).Text = "not a date";
+            Save(page);
+            Assert.Equal(2, PageCount());
+            Assert.True(items[3].Children[2].IsVisible);
+            Assert.Equal(new DateTime(2026, 1, 10), orders[0].Date);
+        }
+
+        [Fact]
+        public void TemplateFormCheckBoxTakesTheColourOfItsState() {
+            var orders = TestApp.Orders();
+            var grid = TestApp.CreateGrid(orders);
+            EditFormPage page = Push(grid, orders[0], new DataTemplate(typeof(EditFormView)));
+            var view = (EditFormView)page.Content;
+            var checkBox = ((StackLayout)view.Content).Children.Cast<StackLayout>().Select(item => item.Children[1]).OfType<CheckBox>().Single();
+            Assert.Equal(view.CheckedCheckBoxColor, checkBox.Color);
+            checkBox.IsChecked = false;
+            Assert.Equal(view.CheckBoxColor, checkBox.Color);
+            view.CheckBoxColor = Color.Red;
+            Assert.Equal(Color.Red, checkBox.Color);
+        }
+
+        [Fact]
+        public void DefaultFormConvertsTemplateTextToTheFieldType() {
+            var orders = TestApp.Orders();
+            var grid = TestApp.CreateGrid(orders, g => g.Columns.Add(new TemplateColumn() { FieldName = "Price", EditTemplate = new DataTemplate(() => {
+                var entry = new Entry();
+                entry.SetBinding(Entry.TextProperty, "Value");
+                return entry;
+            }) }));
+            EditFormPage page = Push(grid, orders[0]);
+            var entryView = (Entry)((DataFormCustomItem)Item(page, "Price")).EditorView;
+            entryView.Text = "cheap";
+            Save(page);
+            Assert.False(string.IsNullOrEmpty(Item(page, "Price").ErrorText));
+            Assert.Equal(2, PageCount());
+            entryView.Text = "40";
+            Save(page);
+            Assert.Equal(40m, orders[0].Price);
             Assert.Equal(1, PageCount());
         }
     }

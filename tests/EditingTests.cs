@@ -71,6 +71,20 @@ namespace DataGrid.Tests {
         }
 
         [Fact]
+        public void InPlaceEditReadsAndWritesOnlyItsOwnRow() {
+            var grid = TestApp.CreateGrid(TestApp.Orders(), g => g.EditorShowMode = EditorShowMode.Tap);
+            EditRowViewModel viewModel = ((IGridDataProvider)grid).OnCellTap(0, "Product");
+            viewModel.ValidateCell += (s, e) => e.ErrorContent = "Taken";
+            ICellDataProvider cells = grid;
+            Assert.Equal("Taken", cells.SetValue("Product", 0, "Chang"));
+            Assert.Null(cells.SetValue("Product", 2, "Kombu"));
+            Assert.Equal("Chang", cells.GetValue("Product", 0));
+            Assert.Equal("Konbu", cells.GetValue("Product", 2));
+            Assert.Equal("Taken", cells.GetError("Product", 0));
+            Assert.Null(cells.GetError("Product", 2));
+        }
+
+        [Fact]
         public void EditThatMovesARowUnderTheSortSaysDataReplacedWithSort() {
             var grid = TestApp.CreateGrid(TestApp.Orders());
             grid.Columns["Price"].SortOrder = ColumnSortOrder.Ascending;

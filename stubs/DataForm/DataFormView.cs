@@ -8,6 +8,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
+using DevExpress.XamarinForms.Core.Internal;
 using Xamarin.Forms;
 
 namespace DevExpress.XamarinForms.DataForm {
@@ -78,7 +79,15 @@ namespace DevExpress.XamarinForms.DataForm {
                 return row.Table.Columns.Contains(fieldName) && row[fieldName] != DBNull.Value ? row[fieldName] : null;
             return dataObject?.GetType().GetProperty(fieldName ?? string.Empty)?.GetValue(dataObject);
         }
+        /// <summary>
+        /// The value in the field's type, as the row wrappers hand it on; a failed conversion throws.
+        /// </summary>
+        object ConvertToField(string fieldName, object value) {
+            Type type = dataObject is DataRow row ? row.Table.Columns[fieldName]?.DataType : dataObject?.GetType().GetProperty(fieldName ?? string.Empty)?.PropertyType;
+            return type == null ? value : PropertyAccessorCache.ConvertValue(value, type);
+        }
         void WriteField(string fieldName, object value) {
+            value = ConvertToField(fieldName, value);
             if(dataObject is DataRow row)
                 row[fieldName] = value ?? DBNull.Value;
             else
@@ -89,6 +98,12 @@ namespace DevExpress.XamarinForms.DataForm {
                 ValidateItem(item);
         }
         bool ValidateItem(DataFormItem item) {
+            try {
+                ConvertToField(item.FieldName, item.EditorValue);
+            } catch(Exception ex) {
+                item.ErrorText = ex.Message;
+                return false;
+            }
             var e = new DataFormPropertyValidationEventArgs(item.FieldName, item.EditorValue);
             ValidateProperty?.Invoke(this, e);
             item.ErrorText = e.HasError ? e.ErrorText : null;
