@@ -123,7 +123,7 @@ namespace DevExpress.XamarinForms.DataGrid {
         }
 
         public GridColumn GetColumnByVisibleIndex(int visibleIndex) {
-            return visibleIndex >= 0 && visibleIndex < Columns.Count ? Columns[visibleIndex] : null;
+            return Columns.Where(c => ShowGroupedColumns || !c.IsGrouped).ElementAtOrDefault(visibleIndex);
         }
         public int FindRowByItem(object item) {
             return controller.FindRowHandle(item);

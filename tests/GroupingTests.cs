@@ -99,5 +99,16 @@ namespace DataGrid.Tests {
             ((IGridDataProvider)grid).OnGroupRowTap(FirstGroupRow(grid));
             Assert.Equal(new[] { "Shipped: False", "Ikura", "Shipped: True" }, TestApp.VisibleRows(grid, "Product"));
         }
+
+        [Fact]
+        public void GroupedColumnsHaveNoVisibleIndexUnlessShown() {
+            var grid = TestApp.CreateGrid(TestApp.Orders());
+            grid.Columns["Price"].IsGrouped = true;
+            Assert.Same(grid.Columns["Date"], grid.GetColumnByVisibleIndex(2));
+            Assert.Null(grid.GetColumnByVisibleIndex(4));
+            grid.ShowGroupedColumns = true;
+            Assert.Same(grid.Columns["Price"], grid.GetColumnByVisibleIndex(2));
+            Assert.Same(grid.Columns["Shipped"], grid.GetColumnByVisibleIndex(4));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Data;
 using DevExpress.XamarinForms.DataGrid;
 using DevExpress.XamarinForms.DataGrid.Internal;
@@ -40,6 +41,16 @@ namespace DataGrid.Tests {
             grid.Columns["Price"].SortOrder = ColumnSortOrder.Ascending;
             Assert.Equal(ColumnSortOrder.Descending, grid.Columns["Shipped"].SortOrder);
             Assert.Equal(new[] { "Shipped: True", "Konbu", "Chai", "Shipped: False", "Ikura" }, TestApp.VisibleRows(grid, "Product"));
+        }
+
+        [Fact]
+        public void GroupIntervalOfAnUngroupedColumnLeavesItsSortByValue() {
+            var orders = TestApp.Orders();
+            orders[1].Date = new DateTime(2026, 2, 25);
+            var grid = TestApp.CreateGrid(orders);
+            grid.Columns["Date"].GroupInterval = ColumnGroupInterval.DateMonth;
+            grid.Columns["Date"].SortOrder = ColumnSortOrder.Ascending;
+            Assert.Equal(new[] { "Chai", "Konbu", "Ikura" }, TestApp.VisibleRows(grid, "Product"));
         }
 
         [Fact]

@@ -313,8 +313,8 @@ namespace DevExpress.XamarinForms.Core.Internal {
     }
 
     /// <summary>
-    /// Orders the filtered rows by the group keys, then by the sort column; equal rows keep their
-    /// source order.
+    /// Orders the filtered rows by the group keys (a group interval applies to them alone), then by
+    /// the sort column; equal rows keep their source order.
     /// </summary>
     public class SortedDataSource {
         internal static readonly IComparer<object> ValueComparer = Comparer<object>.Create(CompareValues);
@@ -337,7 +337,7 @@ namespace DevExpress.XamarinForms.Core.Internal {
                 for(int level = 0; level < descriptors.Count; level++) {
                     keys[level] = new object[handles.Length];
                     source.PopulateColumnValues(handles, descriptors[level].FieldName, keys[level], descriptors[level].FieldValueVisitor);
-                    for(int i = 0; i < handles.Length; i++)
+                    for(int i = 0; level < GroupDescriptors.Count && i < handles.Length; i++)
                         keys[level][i] = GetIntervalKey(keys[level][i], descriptors[level].GroupInterval);
                 }
             } finally {
