@@ -95,10 +95,27 @@ namespace DataGrid.Tests {
         }
 
         [Fact]
-        public void ReplacedDynamicResourceKeyRestylesTheGrid() {
+        public void ReplacedDynamicResourceKeyRestylesTheGridAndItsStyles() {
             var grid = TestApp.CreateGrid(TestApp.Orders());
+            grid.CellStyle = new CellStyle();
             Application.Current.Resources["GridBackgroundColor"] = Color.Beige;
+            Application.Current.Resources["GridCellFontColor"] = Color.Red;
             Assert.Equal(Color.Beige, grid.BackgroundColor);
+            Assert.Equal(Color.Red, grid.CellStyle.FontColor);
+        }
+
+        [Fact]
+        public void UnknownThemeNameKeepsTheLoadedTheme() {
+            var grid = TestApp.CreateGrid(TestApp.Orders());
+            try {
+                ThemeManager.ThemeName = "Blue";
+                Assert.Single(Application.Current.Resources.MergedDictionaries);
+                Assert.Equal(Color.White, grid.BackgroundColor);
+                ThemeManager.ThemeName = "Dark";
+                Assert.Equal(Color.FromHex("#303030"), grid.BackgroundColor);
+            } finally {
+                ThemeManager.ThemeName = "Light";
+            }
         }
     }
 }

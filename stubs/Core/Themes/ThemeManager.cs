@@ -18,7 +18,7 @@ namespace DevExpress.XamarinForms.Core.Themes {
     public static class ThemeManager {
         static string themeName = "Light";
         static readonly List<IThemeChangingHandler> handlers = new List<IThemeChangingHandler>();
-        static readonly List<WeakReference<BindableObject>> elements = new List<WeakReference<BindableObject>>();
+        static readonly List<WeakReference<Element>> elements = new List<WeakReference<Element>>();
 
         /// <summary>
         /// A new name reaches the loaders first, then every live style object takes the new
@@ -32,8 +32,8 @@ namespace DevExpress.XamarinForms.Core.Themes {
                 foreach(IThemeChangingHandler handler in handlers.ToList())
                     handler.OnThemeChanged();
                 elements.RemoveAll(e => !e.TryGetTarget(out _));
-                foreach(WeakReference<BindableObject> reference in elements.ToList()) {
-                    if(reference.TryGetTarget(out BindableObject element))
+                foreach(WeakReference<Element> reference in elements.ToList()) {
+                    if(reference.TryGetTarget(out Element element))
                         Apply(element);
                 }
             }
@@ -47,26 +47,32 @@ namespace DevExpress.XamarinForms.Core.Themes {
         /// </summary>
         public static Type LoadTheme(Type theme, Type previousTheme) {
             var dictionaries = Application.Current.Resources.MergedDictionaries;
+            var loaded = (ResourceDictionary)Activator.CreateInstance(theme);
             ResourceDictionary previous = dictionaries.FirstOrDefault(d => d.GetType() == previousTheme);
             if(previous != null)
                 dictionaries.Remove(previous);
-            dictionaries.Add((ResourceDictionary)Activator.CreateInstance(theme));
+            dictionaries.Add(loaded);
             return theme;
         }
         public static void Initialize(IThemeElement element) {
-            var bindable = (BindableObject)element;
-            elements.Add(new WeakReference<BindableObject>(bindable));
+            var bindable = (Element)element;
+            elements.Add(new WeakReference<Element>(bindable));
             Apply(bindable);
         }
-        static void Apply(BindableObject element) {
+        /// <summary>
+        /// A DynamicResource setter makes the element follow its key, as in the application's
+        /// element tree: the element hears the application's resources.
+        /// </summary>
+        static void Apply(Element element) {
             ResourceDictionary resources = Application.Current?.Resources;
             if(resources == null || !resources.TryGetValue(element.GetType().FullName, out object found) || !(found is Style style))
                 return;
+            element.Parent = Application.Current;
             foreach(Setter setter in style.Setters) {
-                object value = setter.Value;
-                if(value is DynamicResource dynamicResource && !resources.TryGetValue(dynamicResource.Key, out value))
-                    continue;
-                element.SetValue(setter.Property, ResolvePlatformValue(value));
+                if(setter.Value is DynamicResource dynamicResource)
+                    element.SetDynamicResource(setter.Property, dynamicResource.Key);
+                else
+                    element.SetValue(setter.Property, ResolvePlatformValue(setter.Value));
             }
         }
         /// <summary>
