@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Data;
 using DevExpress.XamarinForms.DataForm;
@@ -18,6 +19,9 @@ namespace DataGrid.Tests {
         }
         static DataFormItem Item(EditFormPage page, string fieldName) {
             return ((DataFormView)page.Content).Items.Single(i => i.FieldName == fieldName);
+        }
+        static List<StackLayout> TemplateFormItems(EditFormPage page) {
+            return ((StackLayout)((EditFormView)page.Content).Content).Children.Cast<StackLayout>().ToList();
         }
         static int PageCount() {
             return ((NavigationPage)Application.Current.MainPage).Navigation.NavigationStack.Count;
@@ -119,7 +123,7 @@ namespace DataGrid.Tests {
             var orders = TestApp.Orders();
             var grid = TestApp.CreateGrid(orders);
             EditFormPage page = Push(grid, orders[0], new DataTemplate(typeof(EditFormView)));
-            var items = ((StackLayout)((EditFormView)page.Content).Content).Children.Cast<StackLayout>().ToList();
+            List<StackLayout> items = TemplateFormItems(page);
             ((Entry)items[3].Children[1]).Text = "not a date";
             Save(page);
             Assert.Equal(2, PageCount());
@@ -133,7 +137,7 @@ namespace DataGrid.Tests {
             var grid = TestApp.CreateGrid(orders);
             EditFormPage page = Push(grid, orders[0], new DataTemplate(typeof(EditFormView)));
             var view = (EditFormView)page.Content;
-            var checkBox = ((StackLayout)view.Content).Children.Cast<StackLayout>().Select(item => item.Children[1]).OfType<CheckBox>().Single();
+            var checkBox = (CheckBox)TemplateFormItems(page)[4].Children[1];
             Assert.Equal(view.CheckedCheckBoxColor, checkBox.Color);
             checkBox.IsChecked = false;
             Assert.Equal(view.CheckBoxColor, checkBox.Color);
