@@ -172,6 +172,7 @@ namespace DevExpress.XamarinForms.DataGrid {
 			return new CellData() {
 				Index = new CellIndex(rowHandle, fieldName),
 				Item = dataSourceRow.DataObject,
+				Value = dataSourceRow.GetFieldValue(fieldName),
 				IsValueChanged = false
 			};
 		}

@@ -47,6 +47,7 @@ namespace DevExpress.XamarinForms.DataGrid {
             RowStyleBase rowStyle = style as RowStyleBase;
             if(rowStyle != null) {
                 rowStyle.BorderColor = this.BorderColor;
+                rowStyle.BottomBorderColor = this.BottomBorderColor;
                 rowStyle.HorizontalLineThickness = this.HorizontalLineThickness;
                 rowStyle.Padding = this.Padding;
             }

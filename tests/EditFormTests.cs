@@ -9,6 +9,11 @@ using Xunit;
 
 namespace DataGrid.Tests {
     public class EditFormTests {
+        class ValueTemplateSelector : DataTemplateSelector {
+            protected override DataTemplate OnSelectTemplate(object item, BindableObject container) {
+                return new DataTemplate(() => new Label() { Text = ((CellData)item).Value?.ToString() });
+            }
+        }
         static EditFormPage Push(DataGridView grid, object item, DataTemplate template = null) {
             var page = new EditFormPage(grid, item, template);
             ((NavigationPage)Application.Current.MainPage).PushAsync(page);
@@ -53,6 +58,7 @@ namespace DataGrid.Tests {
                     return entry;
                 }) });
                 g.Columns.Add(new ComboBoxColumn() { FieldName = "Id" });
+                g.Columns.Add(new TemplateColumn() { FieldName = "Price", EditTemplate = new ValueTemplateSelector() });
             });
             EditFormPage page = Push(grid, orders[0]);
             var custom = (DataFormCustomItem)Item(page, "Product");
@@ -60,6 +66,7 @@ namespace DataGrid.Tests {
             Assert.Equal(new object[] { 1, 2, 3 }, ((DataFormComboBoxItem)Item(page, "Id")).ItemsSource);
             var entryView = (Entry)custom.EditorView;
             Assert.Equal("Chai", entryView.Text);
+            Assert.Equal("18", ((Label)((DataFormCustomItem)Item(page, "Price")).EditorView).Text);
             entryView.Text = "Chai Tea";
             Save(page);
             Assert.Equal("Chai Tea", orders[0].Product);

@@ -69,12 +69,13 @@ namespace DataGrid.Tests {
         [Fact]
         public void CloneCopiesValuesIntoAnUnattachedStyle() {
             TestApp.CreateGrid();
-            var style = new CellStyle(new StyledElement()) { FontSize = 31, CheckBoxColor = Color.Red, Padding = new Thickness(3) };
+            var style = new CellStyle(new StyledElement()) { FontSize = 31, CheckBoxColor = Color.Red, BottomBorderColor = Color.Blue, Padding = new Thickness(3) };
             var copy = (CellStyle)style.Clone();
             Assert.Null(copy.StyledElement);
             Assert.Equal(31, copy.FontSize);
             Assert.Equal(Color.Red, copy.CheckBoxColor);
             Assert.Equal(new Thickness(3), copy.Padding);
+            Assert.Equal(Color.Blue, copy.BottomBorderColor);
             var swipe = (SwipeItemStyle)new SwipeItemStyle() { Width = 42 }.Clone();
             Assert.Equal(42, swipe.Width);
         }

@@ -47,8 +47,9 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 				// Detaching must come before the field is replaced, because it reads the old
 				// source. Attaching must come after.
 				UnsubscribeDataSourceEvents();
+				int selectedRow = dataSource != null ? SelectedRow : value.SelectedRow;
 				dataSource = value;
-				this.dataSource.SelectedRow = SelectedRow;
+				this.dataSource.SelectedRow = selectedRow;
 				SubscribeDataSourceEvents();
 				ResetValuesCache();
 			}
