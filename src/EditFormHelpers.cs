@@ -83,7 +83,7 @@ namespace DevExpress.XamarinForms.DataGrid {
 			dataFormComboBoxDataProvider.SetSource(column.FieldName, column.ActualValues);
 		}
 		void IGridColumnVisitor.Visit(DateColumn column) {
-			result = new DataFormDateItem() {
+			var dateItem = new DataFormDateItem() {
 				IsReadOnly = column.IsReadOnly,
 				UseNativePicker = column.UseNativePicker,
 				PickerActiveViewType = column.PickerActiveViewType,
@@ -91,11 +91,12 @@ namespace DevExpress.XamarinForms.DataGrid {
 				PickerFirstDayOfWeek = column.PickerFirstDayOfWeek,
 				PickerShowTrailingDays = column.PickerShowTrailingDays,
 			};
-			((DataFormDateItem)result).PickerCustomDayCellStyle += column.OnPickerCustomDayCellStyle;
-			((DataFormDateItem)result).PickerCustomDayOfWeekCellStyle += column.OnPickerCustomDayOfWeekCellStyle;
-			((DataFormDateItem)result).PickerCustomMonthCellStyle += column.OnPickerCustomMonthCellStyle;
-			((DataFormDateItem)result).PickerCustomYearCellStyle += column.OnPickerCustomYearCellStyle;
-			((DataFormDateItem)result).PickerDisableDate += column.OnPickerDisableDate;
+			dateItem.PickerCustomDayCellStyle += column.OnPickerCustomDayCellStyle;
+			dateItem.PickerCustomDayOfWeekCellStyle += column.OnPickerCustomDayOfWeekCellStyle;
+			dateItem.PickerCustomMonthCellStyle += column.OnPickerCustomMonthCellStyle;
+			dateItem.PickerCustomYearCellStyle += column.OnPickerCustomYearCellStyle;
+			dateItem.PickerDisableDate += column.OnPickerDisableDate;
+			result = dateItem;
 		}
 		void IGridColumnVisitor.Visit(ImageColumn column) {
 			// The image is read once from the row. A value that isn't an ImageSource leaves the
@@ -118,15 +119,15 @@ namespace DevExpress.XamarinForms.DataGrid {
 			dataFormComboBoxDataProvider.SetSource(column.FieldName, column.ActualValues);
 		}
 		void IGridColumnVisitor.Visit(TemplateColumn column) {
-			var cellDataValue = GetCellData(column.FieldName);
-			var actualTemplate = GetActualTemplate(column, cellDataValue);
+			var cellData = GetCellData(column.FieldName);
+			var actualTemplate = GetActualTemplate(column, cellData);
 			if(actualTemplate != null) {
 				var editorView = actualTemplate.CreateContent() as View;
-				editorView.BindingContext = cellDataValue;
+				editorView.BindingContext = cellData;
 				var customItem = new DataFormCustomItem() { EditorView = editorView };
 				// Binds the editor value two-way to the cell data's Value, so edits in the
 				// template view reach the same object the view is bound to.
-				customItem.SetBinding(DataFormCustomItem.EditorValueProperty, new Binding("Value", BindingMode.TwoWay, null, null, null, cellDataValue));
+				customItem.SetBinding(DataFormCustomItem.EditorValueProperty, new Binding("Value", BindingMode.TwoWay, null, null, null, cellData));
 				result = customItem;
 			}
 			else {

@@ -23,10 +23,10 @@ namespace DevExpress.XamarinForms.DataGrid {
         public ObservableDictionary<string, bool> ColumnReadOnly { get; } = new ObservableDictionary<string, bool>();
         internal ObservableDictionary<string, object> InternalValues { get; } = new ObservableDictionary<string, object>();
 
-        public EditRowViewModel(DataGridView DataGridView) {
+        public EditRowViewModel(DataGridView dataGridView) {
             CellErrors = new Dictionary<string, string>();
             InternalValues.ValueChanged += OnValueChanged;
-            this.DataGridView = DataGridView;
+            this.DataGridView = dataGridView;
             ChangedValues = new List<string>();
         }
         void OnValueChanged(object sender, ObservableDictionary<string, object>.ObservableDictionaryEventHandlerArgs e) {

@@ -2,12 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DevExpress.XamarinForms.Core.Internal;
-using DevExpress.XamarinForms.DataGrid;
 using System.Linq;
 
 namespace DevExpress.XamarinForms.DataGrid.Internal {
     public class GridDataController : DataController, IGridDataController {
-        public GridDataController() : base() { }
+        public GridDataController() { }
         protected override InnerDataSource CreateInnerDataSource() {
             return new InnerGridDataSource();
         }

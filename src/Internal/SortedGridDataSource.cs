@@ -22,7 +22,7 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 				return int.MinValue;
 			return dataSource.AddNewRow(rowData);
 		}
-		public System.Collections.Generic.IList<GridColumn> GenerateColumns() {
+		public IList<GridColumn> GenerateColumns() {
 			var dataSource = InnerDataSource;
 			if (dataSource == null)
 				return null;

@@ -98,10 +98,10 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 		}
 		public int AddNewRow(IDataSourceRow rowData) {
 			ResetValuesCache();
-			var gridRowsData = rowData as GridRowData;
-			if (gridRowsData == null)
+			var gridRowData = rowData as GridRowData;
+			if (gridRowData == null)
 				return dataSource.AddNewRow(rowData);
-			return dataSource.AddNewRow(gridRowsData.InnerRowData);
+			return dataSource.AddNewRow(gridRowData.InnerRowData);
 		}
 		public int DeleteRow(int rowHandle) {
 			if (dataSource != null) {
@@ -119,13 +119,13 @@ namespace DevExpress.XamarinForms.DataGrid.Internal {
 				return dataSource.GetRow(rowHandle, reuseRow);
 			// Only a GridRowData wrapper is reused. Its inner row is passed down so the inner
 			// source can reuse it too.
-			var gridRowsData = reuseRow as GridRowData;
-			if (gridRowsData == null)
-				gridRowsData = new GridRowData(this);
-			gridRowsData.InnerRowData = dataSource.GetRow(rowHandle, gridRowsData.InnerRowData);
-			if (gridRowsData.InnerRowData == null)
+			var gridRowData = reuseRow as GridRowData;
+			if (gridRowData == null)
+				gridRowData = new GridRowData(this);
+			gridRowData.InnerRowData = dataSource.GetRow(rowHandle, gridRowData.InnerRowData);
+			if (gridRowData.InnerRowData == null)
 				return null;
-			return gridRowsData;
+			return gridRowData;
 		}
 		void SubscribeDataSourceEvents() {
 			if (DataSource != null) {
